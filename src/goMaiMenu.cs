@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class goMaiMenu : MonoBehaviour {
+
+	public void OnClick () {
+	    // Closes the ad view before leaving for the main menu.
+	    ADBEvent.exitAdView();	
+		Common.LoadLevel("mainMenu");
+	}
+	
+}
