@@ -2,7 +2,7 @@ using UnityEngine;
 
 // Emits Lightning Bolts to the designated receivers at a random frequency within a set range.
 
-public class LightningEmitter : MonoBehaviour
+public class LightningBolt : MonoBehaviour
 {
 	public Material lightningMaterial; // The material assigned to the Line Renderers that make up each lightning bolt. 
 
@@ -38,7 +38,7 @@ public class LightningEmitter : MonoBehaviour
 		InitialiseLineRenderers();
 	}
 
-	void Update ()
+	public void Update ()
 	{ 
 		timeCount += Time.deltaTime;
 
