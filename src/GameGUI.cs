@@ -641,6 +641,7 @@ public class GameGUI : MonoBehaviour {
 			Common.iMusicOpen = true;
 			main.PlayAudioBg();
 		}
+		PlayerPrefs.SetInt("iMusicOpen",(Common.iMusicOpen ? 1:0) );
 	}
 	//音效开/关调用方法
 	void musicEffect(){
@@ -649,6 +650,7 @@ public class GameGUI : MonoBehaviour {
 		} else {
 			Common.iMusicEffectOpen = true;
 		}
+		PlayerPrefs.SetInt("iMusicEffectOpen",(Common.iMusicEffectOpen ? 1:0) );
 	}
 	
 	void OnGUI()

@@ -74,7 +74,7 @@ public class MainMenu : MonoBehaviour {
 		iMainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
 	}
 	
-	IEnumerable Start () 
+	IEnumerator Start () 
 	{
 		Common.SetScreenSize();	
 		iMainCamera.aspect = 1.5f;
