@@ -188,7 +188,6 @@ public static class Scenes
 		Shows(Button("About", main, menuObj, "GameStatAbout"), about);
 
 		GameObject teach = Panel("TeachPanel", ui, false);
-		Layer(teach, "teach", Names("help", 1, 7));
 		menu.mTeachBtn = Shows(Button("TeachBack", teach, menuObj, "GameStatMenu"), teach, false);
 		Shows(Button("Teach", main, menuObj, "GameStatHelp"), teach);
 

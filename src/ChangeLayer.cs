@@ -15,10 +15,9 @@ public class ChangeLayer : MonoBehaviour {
   string[] scenesLevel = new string[2]{"ordinary","double"};
   
   /// <summary>
-  /// Static, so the Left and Right buttons share one index; kept by tag, so each panel has its own.
+  /// Static, so the Left and Right buttons share one index.
   /// </summary>
-  static System.Collections.Generic.Dictionary<string,int> curIndexes = new System.Collections.Generic.Dictionary<string,int>();
-  int curIndex { get { return curIndexes.ContainsKey(tag) ? curIndexes[tag] : 0; } set { curIndexes[tag] = value; } }
+  static int curIndex=0;
     // Use this for initialization
 	void Start () {
  

@@ -122,20 +122,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SelectAndTeachKeepTheirOwnPage()
-	{
-		Play.NewStart();
-		Play.Run("wait 0.1", "press Select", "press SelectBack", "press Teach");
-		for(int i = 0; i < 6; i++)
-			Play.Run("press Left");
-		Play.Run("press Right", "press Right", "press Right", "press TeachBack");
-		Play.Run("press Select", "press Left", "press Right", "press SelectBack", "press Teach", "press Right");
-		Assert.Equal("help5", Play.Find<UISprite>("teachPage").spriteName);
-		Assert.Equal(0, PlayerPrefs.GetInt("index", -1));
-		Assert.Equal(0, Engine.errors);
-	}
-
-	[Fact]
 	public void TujianPagesThe14Dragons()
 	{
 		Play.NewStart();
