@@ -373,9 +373,10 @@ public static class Common
 
 	public static Dragon.DRAGON_TYPE AddGroundEgg(int type)
 	{
-		// A negative type picks a random one. In the game scene the new egg is shown by
-		// GameGUI's reward animation.
-		Dragon.DRAGON_TYPE eggType = GetGardenData().AddEgg(type);
+		// A negative type picks a random one; one above the last dragon type (the slot machine's
+		// black and gold eggs reach 16) becomes the last one. In the game scene the new egg is
+		// shown by GameGUI's reward animation.
+		Dragon.DRAGON_TYPE eggType = GetGardenData().AddEgg(System.Math.Min(type, (int)Dragon.DRAGON_TYPE.WU_CHI_YI_LONG));
 		GameObject gui = GameObject.FindWithTag("GameGUI");
 		if(gui != null)
 		{
