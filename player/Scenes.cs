@@ -407,7 +407,8 @@ public static class Scenes
 			Button(pack, shop, guiObj, pack);
 		gui.mShop = Shows(Button("ShopBack", shop, control, "continueGame"), shop, false);
 		Shows(Button("Shop", hud, control, "ToShop"), shop);
-		Shows(Shows(Button("PauseShop", gc.mShowPause, guiObj, "GoToShop"), shop), gc.mShowPause, false);
+		Shows(Button("PauseShop", gc.mShowPause, guiObj, "GoToShop"), shop);
+		Shows(gui.mPauseExitBtn, shop, false);
 		gui.showResult = Panel("BuyResult", hud, false);
 		gui.buyedTips = Sprite("BuyTips", gui.showResult);
 		Shows(Button("BuyResultOk", gui.showResult, guiObj, "buyedRest"), gui.showResult, false);
