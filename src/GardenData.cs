@@ -108,6 +108,7 @@ public class GardenData
 	public void ExitGround()
 	{
 		RemoveAllDragon();
+		iSelcted = -1;
 
 		iSelectStar.transform.parent = null;
 		NGUITools.SetActive(iSelectStar,false);
@@ -132,8 +133,7 @@ public class GardenData
 	
 	public void Save()
 	{
-		// An empty list is never saved, so after selling the last pet the old list stays stored.
-		if(iDragonList != null && iDragonList.Count > 0)
+		if(iDragonList != null)
 		{
 			string save =  JsonMapper.ToJson(iDragonList);
 			PlayerPrefs.SetString("GardenDragonList",save);
@@ -210,7 +210,7 @@ public class GardenData
 			return 0;
 		}
 
-		int money =  iDragonList[index].DoGetMoney();
+		int money =  iDragonList[index].DoGetMoney(index);
 
 		if(index != iSelcted)
 		{
@@ -232,7 +232,7 @@ public class GardenData
 		{
 			return 0;
 		}
-		int money =  iDragonList[index].DoFeed();
+		int money =  iDragonList[index].DoFeed(index);
 		if(index != iSelcted)
 		{
 			Deselected();

@@ -157,18 +157,16 @@ public class GardenDragon
 		}
 	}
 	
-	public int DoGetMoney()
+	public int DoGetMoney(int index)
 	{
 		mBonusTime = (int)((DateTime.Now.ToFileTime()/10000000) - 12992832000);
-		// An index of -1 is passed through unchanged to any newly spawned model or icon; that is
-		// safe only when the model already exists.
-		RefreshDragonState(-1, -1);
+		RefreshDragonState(-1, index);
 		
 		// Each claim pays a fixed 10 coins.
 		return 10;
 	}
 	
-	public int DoFeed()
+	public int DoFeed(int index)
 	{
 		// Feeding needs at least 1 coin; a return of 0 means it did not happen, and 1 is the cost.
 		if(Common.GetMoney() < 1)
@@ -177,7 +175,7 @@ public class GardenDragon
 		}
 		mLastFoodTime =  (int)((DateTime.Now.ToFileTime()/10000000) - 12992832000);
 		
-		RefreshDragonState(-1, -1);
+		RefreshDragonState(-1, index);
 
 		return 1;
 	}

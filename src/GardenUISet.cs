@@ -184,6 +184,7 @@ public class GardenUISet : MonoBehaviour {
 					iMoney = Common.GetMoney();
 				}
 			}
+			mMoney.text = iMoney.ToString();
 		}
 	}
 	
@@ -202,7 +203,7 @@ public class GardenUISet : MonoBehaviour {
 		// pauses the game.
 		if(result < 0)
 		{
-		 
+			RefreshSelectDragon();
 			if(result == -1 && mGarden.GetLevel() < 2)
 			{
 				if(mPopShadow != null)
