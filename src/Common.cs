@@ -86,8 +86,8 @@ public static class Common
 
 	#region 金钱
 	// Money, energy and the game level are saved as soon as they change, because
-	// GameControl.continueGame reads the save back after the slot machine and the garden
-	// upgrade, which do not save first.
+	// GameControl.continueGame reads the save back after the pause, the shop and the slot
+	// machine.
 	public static int GetMoney()
 	{
 		return iMoney;

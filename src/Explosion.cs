@@ -31,7 +31,6 @@ public class Explosion : MyGameObject {
 	public override void ReStart(){
 		base.ReStart();
 		OneShotEmitters();
-		ExplosionE();
 	}
 	
 	private	EXPLOSION_TYPE	GetExplosionType(){

@@ -1001,7 +1001,7 @@ public class GameControl : MonoBehaviour {
 	{
 		iSwitchGroundTime +=Time.deltaTime;
 		// After 300 s in RUN the scene changes. Remaining dragons speed up fivefold to clear out,
-		// with at most 8 s of waiting before the parade starts.
+		// with at most 8 s of waiting before the next ground slides in.
 		if(iSwitchGroundTime>= 300f)
 		{
 			iSwitchGroundTime = 0;
@@ -1023,16 +1023,17 @@ public class GameControl : MonoBehaviour {
 	}
 	private void UpdateClearGround()
 	{
-		// ToDragonQueue can fire here and again in the timer check below in the same frame. Both
-		// calls only reset the queue state, so the second one is harmless.
+		// The clear-out ends in SwitchGround, called once: when every dragon has gone, or when
+		// the 8 s run out.
 		if(iDragonList.Count<1)
 		{
-			ToDragonQueue();
+			SwitchGround();
+			return;
 		}
 		iDragonQueueTime-=Time.deltaTime;
 		if(iDragonQueueTime<0)
 		{
-			ToDragonQueue();
+			SwitchGround();
 		}
 	}
 	private void SwitchGround()
@@ -1192,7 +1193,7 @@ public class GameControl : MonoBehaviour {
 	{
 		Time.timeScale = 1;
 		iGameState = iGameStateTmp;
-		// Reloads the saved Common data written by Pause.
+		// Reloads the saved Common data written by Pause, ToShop or ToSlotMachine.
 		Common.ReadCommon();
 		
 		if(Common.iMusicOpen)
@@ -1388,6 +1389,7 @@ public class GameControl : MonoBehaviour {
 		   && isHaveBaiWangLong())
 		{
 			iFireNum = 0;
+			ToHelp((int)help_desc.HelpType.BA_WANG_LONG_FIRE);
 		}
 		
 		// The else-if chain means that at most one of COURT, SELL_DRAGON and MACHINE is checked
@@ -1399,6 +1401,7 @@ public class GameControl : MonoBehaviour {
 				if(iFireNum>=5)
 				{
 					iFireNum = 0;
+					ToHelp((int)help_desc.HelpType.COURT);
 				}
 			}else
 			{
@@ -1410,13 +1413,14 @@ public class GameControl : MonoBehaviour {
 			}
 		}else
 		
-		if(!Common.iHelpFin[(int)help_desc.HelpType.SELL_DRAGON] && iHelpIndex==(int)help_desc.HelpType.SELL_DRAGON)
+		if(iHelpIndex==(int)help_desc.HelpType.SELL_DRAGON)
 		{
 			if(!Common.iHelpFin[(int)help_desc.HelpType.SELL_DRAGON])
 			{
 				if(iFireNum>=5)
 				{
 					iFireNum = 0;
+					ToHelp((int)help_desc.HelpType.SELL_DRAGON);
 				}
 			}else
 			{
@@ -1428,13 +1432,14 @@ public class GameControl : MonoBehaviour {
 			}
 		}else
 		
-		if(!Common.iHelpFin[(int)help_desc.HelpType.MACHINE] && iHelpIndex==(int)help_desc.HelpType.MACHINE)
+		if(iHelpIndex==(int)help_desc.HelpType.MACHINE)
 		{
 			if(!Common.iHelpFin[(int)help_desc.HelpType.MACHINE])
 			{
 				if(iFireNum>=5)
 				{
 					iFireNum = 0;
+					ToHelp((int)help_desc.HelpType.MACHINE);
 				}
 			}else
 			{
@@ -1550,6 +1555,7 @@ public class GameControl : MonoBehaviour {
 	{
 		iGameStateTmp = iGameState;
 		iGameState = GameControl.GAME_STATE.SLOT_MACHINE;
+		Common.SaveCommon();
 		
 		if(Common.gameMode == Common.GAME_MODE.General)
 		{	
@@ -1619,6 +1625,7 @@ public class GameControl : MonoBehaviour {
 	{
 		iGameStateTmp = iGameState;
 		iGameState = GameControl.GAME_STATE.SHOP;
+		Common.SaveCommon();
 		// The shop keeps time running, unlike the pause and menu states, which set timeScale to 0.
 		Time.timeScale = 1;
 	}

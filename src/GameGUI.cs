@@ -258,6 +258,9 @@ public class GameGUI : MonoBehaviour {
 		switch (main.GetGameState()) {
 
 		case GameControl.GAME_STATE.RUN:
+		case GameControl.GAME_STATE.CLEAR_GROUND:
+		case GameControl.GAME_STATE.SWITCH_GROUND:
+		case GameControl.GAME_STATE.QUEUE:
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				mPauseBtn.SendMessage("OnClick",null,SendMessageOptions.RequireReceiver);
@@ -618,6 +621,7 @@ public class GameGUI : MonoBehaviour {
 	//打开图鉴
 	public void OpenTujian(){
 		main.Pause ();
+		main.SetGameState (GameControl.GAME_STATE.TUJIAN);
 	}
 	public void CloseSelectScenes(){
 	}
