@@ -85,7 +85,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.deltaTime = frameTime * Time.timeScale;
-			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += frameTime;
 			foreach(MonoBehaviour mb in Live())
 			{
@@ -377,7 +376,6 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1;
 		public static float deltaTime { get; internal set; }
-		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 	}
 

@@ -115,7 +115,6 @@ namespace UnityEngine
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 		public void AddClip(AnimationClip clip, string name) { states.Add(new AnimationState { name = name, length = clip.length, wrapMode = clip.wrapMode }); }
 		public bool isPlaying { get { return current != null; } }
-		public bool IsPlaying(string name) { return current != null && current.name == name; }
 		public bool Play() { return states.Count > 0 && Play(states[0].name); }
 		public bool Play(string name)
 		{
