@@ -407,8 +407,8 @@ public static class Scenes
 			Button(pack, shop, guiObj, pack);
 		gui.mShop = Shows(Button("ShopBack", shop, control, "continueGame"), shop, false);
 		Shows(Button("Shop", hud, control, "ToShop"), shop);
-		Shows(Button("PauseShop", gc.mShowPause, guiObj, "GoToShop"), shop);
-		Shows(gui.mPauseExitBtn, shop, false);
+		// The pause panel's shop leaves the pause, as Set, About and Teach do, and opens the shop as Shop does.
+		Shows(Shows(Button("PauseShop", gc.mShowPause, guiObj, "GoToShop", control, "continueGame", control, "ToShop"), shop), gc.mShowPause, false);
 		gui.showResult = Panel("BuyResult", hud, false);
 		gui.buyedTips = Sprite("BuyTips", gui.showResult);
 		Shows(Button("BuyResultOk", gui.showResult, guiObj, "buyedRest"), gui.showResult, false);

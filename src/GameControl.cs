@@ -1510,7 +1510,6 @@ public class GameControl : MonoBehaviour {
 	public void HelpEnd()
 	{
 		Time.timeScale = 1;
-		Common.SaveCommon();
 		iGameGUI.HideHelp(iHelpIndex);
 		// iHelpIndex only advances here while it is below COURT. From COURT onward, CulHelp
 		// advances it once the matching help is finished.
@@ -1519,6 +1518,7 @@ public class GameControl : MonoBehaviour {
 			iHelpIndex++;
 			Common.iHelpIndex = iHelpIndex;
 		}
+		Common.SaveCommon();
 		isHaveHelp = false;
 		
 		// Setting isNoFire keeps the tap that dismissed the help from also firing the gun.

@@ -113,13 +113,7 @@ public class Money : MyGameObject
 	{
 		if(other.gameObject.CompareTag("MoneyAim"))
 		{
-			int c = num;
-			// Double-money mode doubles the payout by shifting left one bit.
-			if(Common.mDoubleMoeny)
-			{
-				c = c << 1;
-			}
-			Common.AddMoney(c);
+			Common.AddMoney(num);
 			emit.emit = false;
 			iState = MoneyState.ONDISMISS;
 			iTime = emit.maxEnergy;

@@ -51,8 +51,8 @@ public static class Play
 			Player.Run(line);
 	}
 
-	// Into the game from the main menu, with the tutorial's helps marked as seen.
-	public static GameControl ToGame(bool helps = false)
+	// Into the game from the main menu (or a start button of scene select), with the tutorial's helps marked as seen.
+	public static GameControl ToGame(bool helps = false, string start = "StartGame")
 	{
 		if(!helps)
 		{
@@ -60,7 +60,7 @@ public static class Play
 				Common.iHelpFin[i] = true;
 			Common.iHelpIndex = Common.iHelpFin.Length;
 		}
-		Run("press StartGame", "wait 0.2");
+		Run("press " + start, "wait 0.2");
 		Assert.Equal("gameScenes", Application.loadedLevelName);
 		return Control;
 	}

@@ -154,6 +154,25 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void DoubleMoneyCoinPaysWhatItCarriesOnce()
+	{
+		Play.NewStart();
+		PlayerPrefs.SetInt("iGameLevel", 5);
+		Play.NewStart(true);
+		Play.Run("wait 0.1", "press Select", "press AddPage");
+		Play.ToGame(false, "StartScene");
+		Assert.True(Common.mDoubleMoeny);
+		Common.AddMoney(1000);
+		Play.Run("wait 6");
+		Dragon t = Target();
+		int money = Common.GetMoney();
+		t.ToDead();
+		Play.Run("wait 4");
+		Assert.Equal(money + 2 * t.GetMoney(), Common.GetMoney());
+		Assert.Equal(0, Engine.errors);
+	}
+
+	[Fact]
 	public void GunLevelButtonsSetTheCostAndWrap()
 	{
 		Play.NewStart();
@@ -325,10 +344,11 @@ public class PlayTests
 		Play.Run("key Escape");
 		Assert.Equal(GameControl.GAME_STATE.RUN, gc.GetGameState());
 		Assert.Null(GameObject.Find("PausePanel"));
-		foreach(string open in new string[] { "Set", "About", "Teach" })
+		foreach(string open in new string[] { "Set", "About", "Teach", "PauseShop" })
 		{
 			Play.Run("press Pause", "press " + open, "key Escape");
 			Assert.Equal(GameControl.GAME_STATE.RUN, gc.GetGameState());
+			Assert.Null(GameObject.Find("PausePanel"));
 		}
 		Play.Run("press Tujian");
 		Assert.Equal(GameControl.GAME_STATE.TUJIAN, gc.GetGameState());
@@ -358,6 +378,23 @@ public class PlayTests
 		}
 		Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, shown);
 		Assert.Equal(10, Common.iHelpIndex);
+		Assert.Equal(0, Engine.errors);
+	}
+
+	[Fact]
+	public void TipEndedJustBeforeTheGameEndsIsPassedOnTheNextStart()
+	{
+		Play.NewStart();
+		GameControl gc = Play.ToGame(true);
+		Play.Run("wait 5.5");
+		Assert.Equal((int)help_desc.HelpType.FIRST_HELP, gc.iHelpIndex);
+		Play.Run("wait 3", "click 480 300");
+		Assert.False(gc.isHaveHelp);
+		Play.NewStart(true);
+		gc = Play.ToGame(true);
+		Play.Run("click 480 300", "wait 0.5", "click 480 300", "wait 0.5", "click 480 300", "wait 1.5");
+		Assert.True(gc.isHaveHelp);
+		Assert.Equal((int)help_desc.HelpType.THIRD_FIRE, gc.iHelpIndex);
 		Assert.Equal(0, Engine.errors);
 	}
 
