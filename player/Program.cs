@@ -1,5 +1,6 @@
 // The start: registers the scenes, opens mainMenu and runs frames from typed commands, one a line,
-// read from standard input or from the file named on the command line.
+// read from standard input or from the file named on the command line; --android first runs the
+// phone's paths (touches, the back key).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +11,11 @@ public static class Player
 {
 	static int Main(string[] args)
 	{
+		if(args.Length > 0 && args[0] == "--android")
+		{
+			Engine.platform = RuntimePlatform.Android;
+			args = args[1..];
+		}
 		Start();
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		string line;

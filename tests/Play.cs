@@ -11,8 +11,8 @@ using Xunit;
 
 public static class Play
 {
-	// A new start; with keepSave the save of the start before is read back.
-	public static void NewStart(bool keepSave = false)
+	// A new start on the given platform; with keepSave the save of the start before is read back.
+	public static void NewStart(bool keepSave = false, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
 	{
 		if(initial == null)
 		{
@@ -37,6 +37,7 @@ public static class Play
 		else
 			PlayerPrefs.path = PlayerPrefs.path;
 		UnityEngine.Random.seed = 1;
+		Engine.platform = platform;
 		Player.Start();
 	}
 

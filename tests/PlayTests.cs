@@ -399,6 +399,26 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AndroidTouchesFireAndEndATipAndTheBackKeyLeavesTheMachine()
+	{
+		Play.NewStart(false, RuntimePlatform.Android);
+		GameControl gc = Play.ToGame(true);
+		Play.Run("wait 5.5");
+		Assert.True(gc.isHaveHelp);
+		Play.Run("wait 3", "click 480 300");
+		Assert.False(gc.isHaveHelp);
+		Play.Run("press GunUp", "wait 1");
+		Assert.Equal(Common.GetLevelNeedMoney(1), Shot("click 480 300"));
+		Assert.Equal(0, Shot("click 600 410"));
+		Common.AddMoney(1000);
+		Play.Run("wait 1.5", "click 910 510", "click 710 260", "key Escape");
+		Assert.Equal(GameControl.GAME_STATE.SLOT_MACHINE, gc.GetGameState());
+		Play.Run("wait 0.5", "click 710 260", "wait 4", "key Escape");
+		Assert.Equal(GameControl.GAME_STATE.RUN, gc.GetGameState());
+		Assert.Equal(0, Engine.errors);
+	}
+
+	[Fact]
 	public void MenuButtonClosesAdAndLoadsMenu()
 	{
 		Play.NewStart();

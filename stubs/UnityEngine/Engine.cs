@@ -25,6 +25,8 @@ namespace UnityEngine
 		// Errors logged so far (Debug.LogError and exceptions thrown by scripts).
 		public static int errors;
 		public static bool quit;
+		// What Application.platform reports; on Android a click is also a touch.
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 
 		class Routine
 		{
@@ -393,7 +395,7 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	// Set by the host for one frame at a time; there is no touch screen and no accelerometer.
+	// Set by the host for one frame at a time; a touch is a click on Android, and there is no accelerometer.
 	public static class Input
 	{
 		internal static Vector3 mouse;
@@ -405,8 +407,14 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		// On Android a click is one touch: Began on its down frame, Ended on its up frame.
+		public static int touchCount { get { return Engine.platform == RuntimePlatform.Android && (down || up) ? 1 : 0; } }
+		public static Touch GetTouch(int index)
+		{
+			if(index >= touchCount)
+				throw new ArgumentException("Index out of bounds.");
+			return new Touch { position = mouse, phase = down ? TouchPhase.Began : TouchPhase.Ended };
+		}
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static float GetAxis(string axisName) { return 0; }
 		internal static void EndFrame()
@@ -443,8 +451,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		// Not a phone, so the scripts take their mouse paths.
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		// Set by the host: not a phone unless it says so, and then the scripts take their touch paths.
+		public static RuntimePlatform platform { get { return Engine.platform; } }
 		public static string loadedLevelName { get; internal set; }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, null); }
 		public static AsyncOperation LoadLevelAsync(string name)
