@@ -245,6 +245,12 @@ public static class Common
 		PlayerPrefs.SetInt("iMusicOpen", iMusicOpen ? 1 : 0);
 		PlayerPrefs.SetInt("iMusicEffectOpen", iMusicEffectOpen ? 1 : 0);
 		PlayerPrefs.SetInt("iSaveTime", GetNowTime());
+		// A flagged leaderboard gets its score sent once.
+		if(iNeedSendScores[(int)CenterData.BoardType.CatchDragonNumTotal])
+		{
+			GameCenterCore.ReportScore(CenterData.BoardType.CatchDragonNumTotal.ToString(), iCatchDeagonsTotalNumRecord);
+			iNeedSendScores[(int)CenterData.BoardType.CatchDragonNumTotal] = false;
+		}
 	}
 
 	public static void ReadCommon()
@@ -319,13 +325,15 @@ public static class Common
 	#region 成就
 	public static void ReportAchievement(int index)
 	{
-		// Each achievement is reached once; a new one is queued for GameGUI to show.
+		// Each achievement is reached once; a new one goes to the game center and is queued for
+		// GameGUI to show.
 		if(index < 0 || index >= iAchievementFin.Length || iAchievementFin[index])
 		{
 			return;
 		}
 		iAchievementFin[index] = true;
 		PlayerPrefs.SetInt("iAchievementFin" + index, 1);
+		GameCenterCore.ReportAchievement(index);
 
 		for(int i = 0; i < iAchievementQueue.Length; i++)
 		{

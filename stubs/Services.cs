@@ -1,6 +1,7 @@
 // Stand-ins for the ad, billing and game-center plug-ins. The ad view is a flag; a purchase always
 // answers unpaid (the pending purchase ends and the failure flag is set), and only a test's own call
-// sets a success; the game center prints what it would show.
+// sets a success; the game center keeps what it is sent and prints it.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ADBEvent
@@ -33,8 +34,27 @@ public class StoreKitEventListener : MonoBehaviour
 	public static bool isBuyMoneyCancelled;
 }
 
+// Keeps the reached achievements and each board's best score, and shows them as a line.
 public static class GameCenterCore
 {
-	public static void ShowAchievements() { Debug.Log("GameCenter: achievements"); }
-	public static void ShowLeaderboard() { Debug.Log("GameCenter: leaderboard"); }
+	static SortedSet<int> achievements = new SortedSet<int>();
+	static SortedDictionary<string, int> scores = new SortedDictionary<string, int>();
+
+	public static void ReportAchievement(int index) { achievements.Add(index); }
+
+	public static void ReportScore(string board, int score)
+	{
+		if(!scores.ContainsKey(board) || scores[board] < score)
+			scores[board] = score;
+	}
+
+	public static void ShowAchievements() { Debug.Log("GameCenter: achievements " + string.Join(" ", achievements)); }
+
+	public static void ShowLeaderboard()
+	{
+		List<string> boards = new List<string>();
+		foreach(KeyValuePair<string, int> p in scores)
+			boards.Add(p.Key + " " + p.Value);
+		Debug.Log("GameCenter: leaderboard " + string.Join(", ", boards));
+	}
 }

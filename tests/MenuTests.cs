@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +72,34 @@ public class MenuTests
 		Assert.Equal(3, Common.GetGameLevel());
 		Assert.Equal(6, Common.iCatchDeagonsNum[4]);
 		Assert.True(Common.iHelpFin[0]);
+	}
+
+	[Fact]
+	public void GiftShowsWhenTheGiftServerAnswers0()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		IWebProxy proxy = HttpClient.DefaultProxy;
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		try
+		{
+			foreach(int answer in new int[] { 0, 1 })
+			{
+				using(WebApplication server = GiftServer.Start(port, answer))
+				{
+					Play.NewStart();
+					Play.Run("wait 0.2");
+				}
+				Assert.Equal(answer == 0, On("Gift"));
+			}
+		}
+		finally
+		{
+			HttpClient.DefaultProxy = proxy;
+		}
+		Assert.Equal(0, Engine.errors);
 	}
 
 	[Fact]

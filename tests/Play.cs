@@ -17,7 +17,7 @@ public static class Play
 		if(initial == null)
 		{
 			initial = new Dictionary<FieldInfo, object>();
-			List<Type> types = new List<Type>(typeof(Common).Assembly.GetTypes()) { typeof(ADBEvent), typeof(StoreKitEventListener) };
+			List<Type> types = new List<Type>(typeof(Common).Assembly.GetTypes()) { typeof(ADBEvent), typeof(StoreKitEventListener), typeof(GameCenterCore) };
 			foreach(Type t in types)
 				if(!t.IsGenericTypeDefinition && !t.Name.StartsWith("<"))
 					foreach(FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -44,7 +44,29 @@ public static class Play
 	// The statics as the first start found them.
 	static Dictionary<FieldInfo, object> initial;
 
-	static object Copy(object value) { return value is Array ? ((Array)value).Clone() : value; }
+	static object Copy(object value)
+	{
+		if(value is Array)
+			return ((Array)value).Clone();
+		return value is System.Collections.ICollection ? Activator.CreateInstance(value.GetType(), value) : value;
+	}
+
+	// What the commands print.
+	public static string Output(params string[] lines)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			Run(lines);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
 
 	public static void Run(params string[] lines)
 	{

@@ -246,6 +246,9 @@ public class PlayTests
 		Assert.Equal(Gun.GUN_TYPE.NORMAL, Play.Control.GetGun().GetGunType());
 		Assert.Equal(0, Common.GetEnergy());
 		Assert.True(Common.iCatchDeagonsTotalNum > caught);
+		string shown = Play.Output("press Pause", "press Achievement", "press Leaderboard");
+		Assert.Contains("GameCenter: achievements 8" + Environment.NewLine, shown);
+		Assert.Contains("GameCenter: leaderboard CatchDragonNumTotal " + Common.iCatchDeagonsTotalNumRecord + Environment.NewLine, shown);
 		Assert.Equal(0, Engine.errors);
 	}
 
@@ -456,13 +459,9 @@ public class PlayTests
 		Play.ToGame();
 		Common.ReportAchievement(5);
 		Assert.False(Common.isGetAchievement);
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		Play.Run("press Pause", "press Achievement", "press Leaderboard");
-		Console.SetOut(console);
-		Assert.Contains("GameCenter: achievements", output.ToString());
-		Assert.Contains("GameCenter: leaderboard", output.ToString());
+		string shown = Play.Output("press Pause", "press Achievement", "press Leaderboard");
+		Assert.Contains("GameCenter: achievements", shown);
+		Assert.Contains("GameCenter: leaderboard", shown);
 		Assert.Equal(0, Engine.errors);
 	}
 }
