@@ -1295,10 +1295,9 @@ public class GameControl : MonoBehaviour {
 	private void ToHelp(int index)
 	{
 		
-		// Only the two help types listed below are checked inside this method; ToHelp itself does
-		// not look at iHelpIndex, so any help type can be shown as long as the caller passes its
-		// index.
-		if(iGameState!=GameControl.GAME_STATE.GARDEN || iGameState!=GameControl.GAME_STATE.SLOT_MACHINE)
+		// No help is shown in the garden or the slot machine; ToHelp itself does not look at
+		// iHelpIndex, so any help type can be shown as long as the caller passes its index.
+		if(iGameState!=GameControl.GAME_STATE.GARDEN && iGameState!=GameControl.GAME_STATE.SLOT_MACHINE)
 		{
 			Common.iHelpFin[index] = true;
 			isHaveHelp = true;

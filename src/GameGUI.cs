@@ -76,7 +76,7 @@ public class GameGUI : MonoBehaviour {
 	private int[] iMachineNums={0,0,0};
 	private int[] iRuningYs={0,0,0};
 	private int[] iNormalYs={0,0,0};
-	private int[] iNormalYSpeed=new int[3];
+	private float[] iNormalYSpeed=new float[3];
 	private float[] iNormalYSpeedTime=new float[3];
 	private bool isMachineReady=true;
 	private int[] iAchievementQueue=new int[10];
@@ -892,6 +892,7 @@ public class GameGUI : MonoBehaviour {
 		// A purchase is ignored while one is pending or while a result prompt is still open.
 		if (!StoreKitEventListener.isBuying && !isShopTips) {
 			StoreKitEventListener.isBuying=true;
+			NGUITools.SetActive (buyLoding, true);
 			ADBEvent.Pay(AliPay.ALYPAY_FIRST_PASS+AliPay.ALYPAY_SECOND_PASS[id]+"_DL",AliPay.ALYPAY_TOTAL_FEE[id]);
 		}
 	}

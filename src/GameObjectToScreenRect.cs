@@ -19,7 +19,7 @@ public class GameObjectToScreenRect : MonoBehaviour {
 			// steers gradually toward it.
 			iAimPosition = Camera.main.ScreenToWorldPoint(new Vector3(iAimRect.x+iAimRect.width/2,iAimRect.y,transform.position.z));
 			iAimPosition.z = 0;
-			rigidbody.velocity = Vector3.RotateTowards(transform.forward,iAimPosition-transform.position,0.6f,Time.deltaTime);
+			rigidbody.velocity = Vector3.RotateTowards(rigidbody.velocity.normalized,iAimPosition-transform.position,0.6f,Time.deltaTime);
 			rigidbody.velocity = rigidbody.velocity * iSpeed;
 			Vector3 pos = Camera.main.WorldToScreenPoint(transform.position);
 			Vector2 v2 = new Vector2(pos.x,pos.y);
@@ -32,6 +32,7 @@ public class GameObjectToScreenRect : MonoBehaviour {
 	
 	private	void	setAim( Rect rect ){
 		isStart = true;
+		complete = false;
 		// GUI rects measure y from the top, screen points from the bottom, so y is flipped.
 		iAimRect = new Rect(rect.x,Screen.height-rect.y,rect.width,rect.height);
 		iAimPosition = Camera.main.ScreenToWorldPoint(new Vector3(iAimRect.x+iAimRect.width/2,iAimRect.y,0));

@@ -100,7 +100,7 @@ public class Money : MyGameObject
 		// Lifts the coin 1 unit before the upward force so it starts clear of whatever it spawned
 		// on.
 		transform.Translate(0,1f,0);
-		rigidbody.AddRelativeForce( transform.up * x );
+		rigidbody.AddForce( transform.up * x );
 		rigidbody.AddTorque(transform.right * 100);
 	}
 	

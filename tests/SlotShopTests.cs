@@ -30,6 +30,13 @@ public class SlotShopTests
 		Play.Run("wait 1", "click 480 128");
 		Assert.Equal(GameControl.GAME_STATE.RUN, Play.Control.GetGameState());
 		Assert.False(Play.Gui.mRollMask.activeSelf);
+		Common.SetEnergy(3499);
+		Common.iHelpFin[(int)help_desc.HelpType.SUPER_GUN] = false;
+		Play.Run("wait 2");
+		UnityEngine.Object.FindObjectsOfType<Dragon>()[0].ToDead();
+		Play.Run("click 910 510", "wait 3");
+		Assert.Equal(Gun.GUN_TYPE.SUPER, Play.Control.GetGun().GetGunType());
+		Assert.False(Play.Control.isHaveHelp);
 		Assert.Equal(0, Engine.errors);
 	}
 
