@@ -1523,16 +1523,16 @@ public class GameControl : MonoBehaviour {
 		// Setting isNoFire keeps the tap that dismissed the help from also firing the gun.
 		SetIsNoFire(true);
 		
-		if(iHelpIndex == 6)
+		if(iHelpIndex == (int)help_desc.HelpType.BA_WANG_LONG_FIRE)
 		{
 			Debug.Log("iHelpIndex" + iHelpIndex);
 		
 		}
-		if(iHelpIndex == 9)
+		if(iHelpIndex == (int)help_desc.HelpType.MACHINE)
 		{
 			Debug.Log("iHelpIndex" + iHelpIndex);
 			
-			if(!Common.iHelpFin[10])
+			if(!Common.iHelpFin[(int)help_desc.HelpType.SUPER_MACHINE])
 			{
 				isNoCon = true;
 			}
@@ -1558,7 +1558,7 @@ public class GameControl : MonoBehaviour {
 		
 		if(Common.gameMode == Common.GAME_MODE.General)
 		{	
-			if(!Common.iHelpFin[9])
+			if(!Common.iHelpFin[(int)help_desc.HelpType.MACHINE])
 			{
 				isNoCon = true;
 			}

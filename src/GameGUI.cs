@@ -938,12 +938,12 @@ public class GameGUI : MonoBehaviour {
 
 	//绘制帮助信息
 	private void DrawHelp(){
-		if (1 == main.iHelpIndex) {
-		}else if(2==main.iHelpIndex){
-		}else if(3==main.iHelpIndex){
-		}else if(4==main.iHelpIndex){
-		}else if(5==main.iHelpIndex){
-		}else if(6==main.iHelpIndex){
+		if ((int)help_desc.HelpType.FIRST_HELP == main.iHelpIndex) {
+		}else if((int)help_desc.HelpType.THIRD_FIRE==main.iHelpIndex){
+		}else if((int)help_desc.HelpType.FIRTEEN_FIRE==main.iHelpIndex){
+		}else if((int)help_desc.HelpType.NINE_FIRE==main.iHelpIndex){
+		}else if((int)help_desc.HelpType.SUPER_GUN==main.iHelpIndex){
+		}else if((int)help_desc.HelpType.BA_WANG_LONG_FIRE==main.iHelpIndex){
 		}
 	}
 	
