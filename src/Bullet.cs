@@ -24,7 +24,7 @@ public class Bullet : MyGameObject {
 	protected override void Awake () {
 		base.Awake ();
 		iRange = 0;
-		iParticleEmitter = (ParticleEmitter) gameObject.GetComponentInChildren<ParticleEmitter>();
+		iParticleEmitter = gameObject.GetComponentInChildren<ParticleEmitter>();
 	}
 	
 	// Update is called once per frame
@@ -113,7 +113,7 @@ public class Bullet : MyGameObject {
 			isNeedDel = true;
 		}
 		iRange = 0;
-		Explosion explosion = main.AddExplosion(Explosion.EXPLOSION_TYPE.NORMAL,iLevel,new Vector3(transform.position.x,transform.position.y,transform.position.z),transform.rotation);
+		Explosion explosion = main.AddExplosion(Explosion.EXPLOSION_TYPE.NORMAL,iLevel,transform.position,transform.rotation);
 		explosion.SetHitRate(GetHitRate());
 		if(iBulletType == BULLET_TYPE.SUPER){
 			// Overrides the level hit rate so any chance roll for this explosion always succeeds.

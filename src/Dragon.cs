@@ -54,7 +54,7 @@ public class Dragon : MyGameObject {
 	
 	protected override void Awake () {
 		base.Awake ();
-		iAnimation = (Animation) GetComponentInChildren<Animation>();
+		iAnimation = GetComponentInChildren<Animation>();
 		iAnimation.Stop();
 		iState = DRAGON_STATE.IDLE;
 		iAnimation.CrossFade("idle");

@@ -358,8 +358,7 @@ public class GameControl : MonoBehaviour {
 		
 		iDragonList.Add(aDragon);
 		// A random animation phase stops dragons in the same formation from flapping in sync.
-		float t = Random.Range(0f,1f);
-		aDragon.SetAnimationStartTime(t);
+		aDragon.SetAnimationStartTime(Random.Range(0f,1f));
 		return aDragon;		
 	}
 	
@@ -368,9 +367,7 @@ public class GameControl : MonoBehaviour {
 	{
 		Vector3 pos = pDragon.gameObject.transform.position+pDragon.mIconPostion;
 		Quaternion rot = Quaternion.Euler(new Vector3(-5,-180,0));
-		GameObject icon = gamePool.SpawnGardenIcon(type, pos, rot);
-		
-		return icon;
+		return gamePool.SpawnGardenIcon(type, pos, rot);
 	}
 	
 	public void RemoveGardenIcon(int type,GameObject icon)
@@ -1689,7 +1686,7 @@ public class GameControl : MonoBehaviour {
 				if(Input.mousePosition.y>80f*Common.iScreenSize)
 					{
 						
-						Ray ray = Camera.main.ScreenPointToRay((Vector3)Input.GetTouch (0).position);
+						Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch (0).position);
 						GetMoneyOnBtn(ray);
 					}
 			}   

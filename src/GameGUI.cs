@@ -15,7 +15,7 @@ public class GameGUI : MonoBehaviour {
 	private int tujianIndex=0;
 
 	//用于显示获取金币的动画
-	private ArrayList iGetMoneyDateList;//金币动画的数据
+	private ArrayList iGetMoneyDataList;//金币动画的数据
 	private GameControl main;
 	
 	//没有金币的计时
@@ -109,7 +109,7 @@ public class GameGUI : MonoBehaviour {
 	void Awake()
 	{
 		main=GameObject.FindWithTag("GameController").GetComponent<GameControl>();
-		iGetMoneyDateList=new ArrayList(30);
+		iGetMoneyDataList=new ArrayList(30);
 		InitLanguageRes();
 		InitMachineRes();
 		for (int i=0;i<iAchievementQueue.Length;i++){
@@ -195,10 +195,9 @@ public class GameGUI : MonoBehaviour {
 		
 		
 		//刷新获取金钱动画的数据
-		for (int i=iGetMoneyDateList.Count-1;i>=0;i--){
+		for (int i=iGetMoneyDataList.Count-1;i>=0;i--){
 			// Each entry is {amount, x, y, seconds left}, as built by DrawMoney.
-			float[] tmp={0,0,0,0};
-			tmp=((float[])iGetMoneyDateList[i]);
+			float[] tmp=(float[])iGetMoneyDataList[i];
 			float tmptime=tmp[3];
 			float tmpy=tmp[2];
 			//刷新时间
@@ -209,14 +208,14 @@ public class GameGUI : MonoBehaviour {
 				tmptime-=Time.deltaTime;
 				if(tmptime<=0){
 					tmptime=0;
-					iGetMoneyDateList.RemoveAt(i);
+					iGetMoneyDataList.RemoveAt(i);
 					continue;
 				}
 			}
 			//将时间传回
 			tmp[2]=tmpy;
 			tmp[3]=tmptime;
-			iGetMoneyDateList[i]=tmp;
+			iGetMoneyDataList[i]=tmp;
 		}
 		//没有金钱
 		if (iNoMoneyTime > 0) {
@@ -413,7 +412,6 @@ public class GameGUI : MonoBehaviour {
 				if(tmp){
 					
 					float tmpScreen=Common.iScreenSize;
-					float tmpScale=0.8f;
 					float slotWidth=150*tmpScreen;
 					float slotHeight=UnityEngine.Screen.height-50*tmpScreen;
 					int tmpType=0;
@@ -798,9 +796,8 @@ public class GameGUI : MonoBehaviour {
 		}
 		
 		//绘制获取金钱动画
-		for (int i=iGetMoneyDateList.Count-1;i>=0;i--){
-			float[] tmp={0,0,0,0};
-			tmp=((float[])iGetMoneyDateList[i]);
+		for (int i=iGetMoneyDataList.Count-1;i>=0;i--){
+			float[] tmp=(float[])iGetMoneyDataList[i];
 			float tmptime=tmp[3];
 			if(tmptime>0){
 				// Alpha is seconds left / 2, so the text fades from opaque to clear over its 2 s
@@ -852,13 +849,10 @@ public class GameGUI : MonoBehaviour {
 			// levelupTime starts at 5. Alpha is 0 at 5 s left and reaches 1 at 3 s left.
 			float tmpa=(5.0f-levelupTime)/2;
 			GUI.color=new Color(GUI.color.r,GUI.color.g,GUI.color.b,tmpa);
-			tmpa=(5.0f-levelupTime)/2;
-			GUI.color=new Color(GUI.color.r,GUI.color.g,GUI.color.b,tmpa);
 		}
 
 		//血条
-		float aaaaa = Common.GetEnergy()/3500f;
-		mEnergy.fillAmount = aaaaa;
+		mEnergy.fillAmount = Common.GetEnergy()/3500f;
 	}
 
 	public void LevelUP(){
@@ -915,7 +909,7 @@ public class GameGUI : MonoBehaviour {
 		tmp[2]=yt;
 		// The entry lives 2 seconds; Update removes it when the time runs out.
 		tmp[3]=2;
-		iGetMoneyDateList.Add(tmp);
+		iGetMoneyDataList.Add(tmp);
 	}
 	//当金钱不足的时候，提示
 	public void NoMoney(){

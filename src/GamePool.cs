@@ -42,8 +42,7 @@ public class GamePool : MonoBehaviour {
 	
 	public	GameObject SpawnmyDragon(int aType,Vector3 aPoint,Quaternion aRotation)
 	{
-		GameObject tmp = myDragonPool[aType].Spawn(aPoint,aRotation);
-		return tmp;
+		return myDragonPool[aType].Spawn(aPoint,aRotation);
 	}
 	
 	public	void UnspawnmyDragon(int aType,GameObject obj)
@@ -66,8 +65,7 @@ public class GamePool : MonoBehaviour {
 	
 	public	GameObject SpawnmyBullet(int aType,Vector3 aPoint,Quaternion aRotation)
 	{
-		GameObject tmp = myBulletPool[aType].Spawn(aPoint,aRotation);
-		return tmp;
+		return myBulletPool[aType].Spawn(aPoint,aRotation);
 	}
 	
 	public	void UnspawnmyBullet(int aType,GameObject obj)
@@ -91,8 +89,7 @@ public class GamePool : MonoBehaviour {
 	
 	GameObject SpawnmyExplosion(int aType,Vector3 aPoint,Quaternion aRotation)
 	{
-		GameObject tmp = myExplosionPool[aType].Spawn(aPoint,aRotation);
-		return tmp;
+		return myExplosionPool[aType].Spawn(aPoint,aRotation);
 	}
 	
 	void UnspawnmyExplosion(int aType,GameObject obj)
@@ -115,8 +112,7 @@ public class GamePool : MonoBehaviour {
 	
 	public	GameObject SpawnmyMoney(int aType,Vector3 aPoint,Quaternion aRotation)
 	{
-		GameObject tmp = myMoneyPool[aType].Spawn(aPoint,aRotation);
-		return tmp;
+		return myMoneyPool[aType].Spawn(aPoint,aRotation);
 	}
 	
 	public	void UnspawnmyMoney(int aType,GameObject obj)
@@ -134,8 +130,7 @@ public class GamePool : MonoBehaviour {
 	}
 	
 	public	GameObject SpawnGardenIcon(int aType,Vector3 aPoint,Quaternion aRotation){
-		GameObject tmp = iGardenUsePool[aType].Spawn(aPoint,aRotation);
-		return tmp;
+		return iGardenUsePool[aType].Spawn(aPoint,aRotation);
 	}
 	
 	public	void UnspawnGardenIcon(int aType,GameObject obj){

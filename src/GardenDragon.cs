@@ -121,7 +121,7 @@ public class GardenDragon
 		
 		if(iDragon != null)
 		{
-			mMain.RemoveGroundDragon((int)mType, iDragon.gameObject);
+			mMain.RemoveGroundDragon(mType, iDragon.gameObject);
 			iDragon = null;
 		}
 

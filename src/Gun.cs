@@ -67,7 +67,7 @@ public class Gun : MonoBehaviour
 						{
 							if( iGunType == GUN_TYPE.NORMAL )
 							{
-								Fire(GetFireAim(Camera.main.ScreenPointToRay((Vector2)Input.GetTouch(0).position)));
+								Fire(GetFireAim(Camera.main.ScreenPointToRay(Input.GetTouch(0).position)));
 							}
 							else
 							{
@@ -238,7 +238,7 @@ public class Gun : MonoBehaviour
 			// At most three bullets may be in flight at once.
 			if(main.GetBulletListCount() < 3)
 			{
-				Bullet bt = main.AddBullet(iLevel,new Vector3(transform.position.x,transform.position.y, transform.position.z), transform.rotation);
+				Bullet bt = main.AddBullet(iLevel,transform.position, transform.rotation);
 				bt.transform.Translate(0,0,0);
 				bt.SetLevel(iLevel);
 				

@@ -53,7 +53,7 @@ public class LightningBolt : MonoBehaviour
 
 			for (int i=0;i<lightningReceivers.Length;i++)
 			{
-				Vector3 pointDiffVector = (lightningReceivers[i].transform.position-transform.position)/(float)sectionsPerBranch;
+				Vector3 pointDiffVector = (lightningReceivers[i].transform.position-transform.position)/sectionsPerBranch;
 				Vector3[] lightningTargets = new Vector3[sectionsPerBranch];
 				// The first and last points are set straight to the emitter and receiver below, so
 				// only the inner points are computed.
